@@ -1,0 +1,11 @@
+namespace StellarRaider.Dialogue
+{
+	/// <summary>
+	/// Speaker gender used when choosing dialogue for a line.
+	/// </summary>
+	public enum Gender
+	{
+		Male,
+		Female,
+	}
+}

@@ -166,7 +166,7 @@ namespace StellarRaider.AI.Spawner
         /// </summary>
         public void ReportBeingAttacked()
         {
-            if (waveState == WaveState.Normal)
+            if (waveState == WaveState.Passive)
             {
                 waveState = WaveState.Aggressive;
                 DialogueManager.Instance.QueueCaptainDialogue(cargoController.CaptainActor, cargoController.CaptainName, DialogueMoment.Captain_Unprovoked_Attacked);

@@ -94,45 +94,23 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT release()
+        // Applies a change to a live instance; an invalid handle changes nothing.
+        private RESULT With(Action<EventRegistry.Instance> change)
         {
             EventRegistry.Instance e = Find();
             if (e == null) return RESULT.ERR_INVALID_HANDLE;
-            e.released = true;
+            change(e);
             return RESULT.OK;
         }
 
-        public RESULT setPaused(bool paused)
-        {
-            EventRegistry.Instance e = Find();
-            if (e == null) return RESULT.ERR_INVALID_HANDLE;
-            e.paused = paused;
-            return RESULT.OK;
-        }
+        public RESULT release() => With(e => e.released = true);
 
-        public RESULT getPaused(out bool paused)
-        {
-            EventRegistry.Instance e = Find();
-            paused = e != null && e.paused;
-            return e == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
+        public RESULT setPaused(bool paused) => With(e => e.paused = paused);
 
         public RESULT setCallback(EVENT_CALLBACK callback, EVENT_CALLBACK_TYPE callbackmask = EVENT_CALLBACK_TYPE.ALL)
-        {
-            EventRegistry.Instance e = Find();
-            if (e == null) return RESULT.ERR_INVALID_HANDLE;
-            e.callback = callback;
-            e.mask = callbackmask;
-            return RESULT.OK;
-        }
+            => With(e => { e.callback = callback; e.mask = callbackmask; });
 
-        public RESULT setUserData(IntPtr userdata)
-        {
-            EventRegistry.Instance e = Find();
-            if (e == null) return RESULT.ERR_INVALID_HANDLE;
-            e.userData = userdata;
-            return RESULT.OK;
-        }
+        public RESULT setUserData(IntPtr userdata) => With(e => e.userData = userdata);
 
         public RESULT getUserData(out IntPtr userdata)
         {
@@ -148,31 +126,13 @@ namespace FMOD.Studio
             return e == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
-        public RESULT set3DAttributes(ATTRIBUTES_3D attributes) => Find() == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes) => With(e => { });
 
-        public RESULT setPitch(float pitch)
-        {
-            EventRegistry.Instance e = Find();
-            if (e == null) return RESULT.ERR_INVALID_HANDLE;
-            e.pitch = pitch;
-            return RESULT.OK;
-        }
-
-        public RESULT getPitch(out float pitch)
-        {
-            EventRegistry.Instance e = Find();
-            pitch = e?.pitch ?? 0f;
-            return e == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
+        public RESULT setPitch(float pitch) => With(e => e.pitch = pitch);
 
         // No banks ship, so every parameter name is accepted.
         public RESULT setParameterByName(string name, float value, bool ignoreseekspeed = false)
-        {
-            EventRegistry.Instance e = Find();
-            if (e == null) return RESULT.ERR_INVALID_HANDLE;
-            e.parameters[name] = value;
-            return RESULT.OK;
-        }
+            => With(e => e.parameters[name] = value);
 
         public RESULT getParameterByName(string name, out float value)
         {

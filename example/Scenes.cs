@@ -11,6 +11,7 @@ using StellarRaider.Ships.Stats;
 using StellarRaider.UI;
 using StellarRaider.Weapons;
 using TMPro;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -134,7 +135,7 @@ namespace StellarRaider.Example
             Add<BaseStat>(ship, "characterClass", ShipClass.Player, "startingLevel", 1);
             ship.AddComponent<Experiance>();
             var player = Add<PlayerShip>(ship, "shipName", "Player", "team", 0);
-            ship.AddComponent<ShipHealth>();
+            var health = ship.AddComponent<ShipHealth>();
             ship.AddComponent<Repair>();
             var cargo = ship.AddComponent<CargoInventory>();
             var scanner = Add<ScannerSelection>(ship, "selectedTargetColor", Color.yellow);
@@ -146,7 +147,8 @@ namespace StellarRaider.Example
             var weapons = Add<PlayerShipWeaponController>(ship, "primaryWeaponMode", WeaponMode.RoundRobin,
                 "primaryWeapons", new WeaponBase[] { left, right });
             var engine = Obj("Engine", ship, new Vector3(0f, 0f, -6f));
-            Add<EngineSoundMixer>(engine, "emmitter", Emitter(engine, "event:/Ship/Engine", false));
+            var engineSound = Add<EngineSoundMixer>(engine, "emmitter", Emitter(engine, "event:/Ship/Engine", false));
+            UnityEventTools.AddPersistentListener(Event(health, "OnDeath"), engineSound.StopEngine);
             var exhaust = Obj("EngineSmoke", ship, new Vector3(0f, 0f, -7f));
             exhaust.AddComponent<ParticleSystem>();
             exhaust.AddComponent<ShipSmoke>();

@@ -91,7 +91,7 @@ namespace StellarRaider.Example
             var music = Emitter(musicObject, "event:/Music/Menu", true);
 
             Canvas = Root("Canvas");
-            Text(Canvas, "Title", "Stellar Raider");
+            Text(Canvas, "Title", "Main menu");
             var menu = Add<Menu>(Obj("Menu", Canvas), "backgroundMusic", music);
             Button(menu.gameObject, "LoadGame", "Play", menu.LoadGame);
             Button(menu.gameObject, "ShowHighScrores", "High scores", menu.ShowHighScrores);
@@ -105,7 +105,7 @@ namespace StellarRaider.Example
             var highScores = Panel(menu, "HighScores", "High scores");
             Add<HighScoresUI>(highScores, "maxScores", 5, "scoresText", Text(highScores, "Scores"));
             var credits = Panel(menu, "Credits", "Credits");
-            Text(credits, "CreditsText", "Stellar Raider: rob the convoys, outrun their escorts.");
+            Text(credits, "CreditsText", "Rob the convoys, outrun their escorts.");
 
             Host.Set(menu, "SettingsPanel", settings);
             Host.Set(menu, "HighScoresPanel", highScores);

@@ -22,23 +22,14 @@ namespace FMOD
     [Flags]
     public enum MODE : uint
     {
-        DEFAULT = 0,
-        LOOP_OFF = 1 << 0,
         LOOP_NORMAL = 1 << 1,
-        LOOP_BIDI = 1 << 2,
-        _2D = 1 << 3,
-        _3D = 1 << 4,
-        CREATESTREAM = 1 << 5,
-        CREATESAMPLE = 1 << 6,
         CREATECOMPRESSEDSAMPLE = 1 << 7,
         OPENMEMORY = 1 << 8,
-        NONBLOCKING = 1 << 9,
     }
 
     [StructLayout(LayoutKind.Sequential)]
     public struct CREATESOUNDEXINFO
     {
-        public int cbsize;
         public uint length;   // with MODE.OPENMEMORY: the number of bytes at name_or_data
     }
 
@@ -51,15 +42,8 @@ namespace FMOD
     public struct ATTRIBUTES_3D
     {
         public VECTOR position;
-        public VECTOR velocity;
         public VECTOR forward;
         public VECTOR up;
-    }
-
-    [Serializable]
-    public struct GUID
-    {
-        public int Data1, Data2, Data3, Data4;
     }
 
     // Hands out the handles of sounds and event instances: a counter, never 0.
@@ -92,8 +76,6 @@ namespace FMOD
 
     public struct System
     {
-        public IntPtr handle;
-
         public RESULT createSound(string name, MODE mode, out Sound sound)
         {
             sound = default;

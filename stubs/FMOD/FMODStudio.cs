@@ -10,30 +10,16 @@ namespace FMOD.Studio
 {
     public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
 
-    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+    public enum PLAYBACK_STATE { PLAYING, STOPPED, STARTING, STOPPING }
 
     [Flags]
     public enum EVENT_CALLBACK_TYPE : uint
     {
-        CREATED = 1u << 0,
         DESTROYED = 1u << 1,
-        STARTING = 1u << 2,
-        STARTED = 1u << 3,
-        RESTARTED = 1u << 4,
         STOPPED = 1u << 5,
-        START_FAILED = 1u << 6,
         CREATE_PROGRAMMER_SOUND = 1u << 7,
         DESTROY_PROGRAMMER_SOUND = 1u << 8,
-        PLUGIN_CREATED = 1u << 9,
-        PLUGIN_DESTROYED = 1u << 10,
-        TIMELINE_MARKER = 1u << 11,
-        TIMELINE_BEAT = 1u << 12,
-        SOUND_PLAYED = 1u << 13,
         SOUND_STOPPED = 1u << 14,
-        REAL_TO_VIRTUAL = 1u << 15,
-        VIRTUAL_TO_REAL = 1u << 16,
-        START_EVENT_COMMAND = 1u << 17,
-        NESTED_TIMELINE_BEAT = 1u << 18,
         ALL = 0xFFFFFFFF,
     }
 
@@ -42,7 +28,6 @@ namespace FMOD.Studio
     [StructLayout(LayoutKind.Sequential)]
     public struct PROGRAMMER_SOUND_PROPERTIES
     {
-        public IntPtr name;
         public IntPtr sound;
         public int subsoundIndex;
     }
@@ -57,8 +42,6 @@ namespace FMOD.Studio
 
     public struct System
     {
-        public IntPtr handle;
-
         // No banks ship (they are art), so no audio table holds the key.
         public RESULT getSoundInfo(string key, out SOUND_INFO info)
         {
@@ -128,7 +111,7 @@ namespace FMOD.Studio
 
         public RESULT set3DAttributes(ATTRIBUTES_3D attributes) => With(e => { });
 
-        public RESULT setPitch(float pitch) => With(e => e.pitch = pitch);
+        public RESULT setPitch(float pitch) => With(e => { });
 
         // No banks ship, so every parameter name is accepted.
         public RESULT setParameterByName(string name, float value, bool ignoreseekspeed = false)
@@ -154,7 +137,6 @@ namespace FMOD.Studio
             public IntPtr userData;
             public bool paused, startPending, stopPending, released;
             public PLAYBACK_STATE state = PLAYBACK_STATE.STOPPED;
-            public float pitch = 1f;
             public Dictionary<string, float> parameters = new Dictionary<string, float>();
             public IntPtr properties;      // PROGRAMMER_SOUND_PROPERTIES memory, once CREATE_PROGRAMMER_SOUND was sent
             public bool soundPlaying;

@@ -9,7 +9,6 @@ namespace FMODUnity
     [Serializable]
     public struct EventReference
     {
-        public FMOD.GUID Guid;
         public string Path;
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for FMOD's StudioEventEmitter (FMODUnity): a component that plays one event (Play, Stop, SetParameter,
-// IsPlaying), started on Start or stopped on destroy when PlayEvent/StopEvent say so.
+// Stand-in for FMOD's StudioEventEmitter (FMODUnity): a component that plays one event (Play, Stop, SetParameter),
+// started on Start or stopped on destroy when PlayEvent/StopEvent say so.
 using UnityEngine;
 using FMOD.Studio;
 
@@ -36,13 +36,6 @@ namespace FMODUnity
 
         public void SetParameter(string name, float value, bool ignoreseekspeed = false) =>
             EventInstance.setParameterByName(name, value, ignoreseekspeed);
-
-        public bool IsPlaying()
-        {
-            if (!instance.isValid()) return false;
-            instance.getPlaybackState(out PLAYBACK_STATE state);
-            return state != PLAYBACK_STATE.STOPPED;
-        }
 
         private void Start() => HandleGameEvent(EmitterGameEvent.ObjectStart);
 

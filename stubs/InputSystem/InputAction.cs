@@ -21,7 +21,6 @@ namespace UnityEngine.InputSystem
         }
 
         public string name { get; }
-        public InputActionMap actionMap { get; internal set; }
         public InputActionPhase phase { get; private set; } = InputActionPhase.Disabled;
         public bool enabled => phase != InputActionPhase.Disabled;
 
@@ -45,8 +44,6 @@ namespace UnityEngine.InputSystem
             phase = InputActionPhase.Disabled;
             m_Value = 0f;
         }
-
-        public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(this, m_Value);
 
         // The device side: a new value for this action (see InputSystem.Press).
         internal void Press(float value)
@@ -105,9 +102,7 @@ namespace UnityEngine.InputSystem
 
             public InputAction action { get; }
             public InputActionPhase phase { get; }
-            public bool started => phase == InputActionPhase.Started;
             public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
 
             public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(action, m_Value);
         }

@@ -12,8 +12,6 @@ namespace UnityEngine.InputSystem
     {
         private readonly List<InputActionMap> m_Maps = new List<InputActionMap>();
 
-        public IReadOnlyList<InputActionMap> actionMaps => m_Maps;
-
         public static InputActionAsset FromJson(string json)
         {
             JObject root = JObject.Parse(json);
@@ -49,11 +47,9 @@ namespace UnityEngine.InputSystem
         {
             this.name = name;
             m_Actions = actions.ToList();
-            foreach (InputAction action in m_Actions) action.actionMap = this;
         }
 
         public string name { get; }
-        public IReadOnlyList<InputAction> actions => m_Actions;
         public bool enabled => m_Actions.Any(a => a.enabled);
 
         public InputAction FindAction(string nameOrId, bool throwIfNotFound = false)

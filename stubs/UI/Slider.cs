@@ -1,4 +1,4 @@
-// Stand-in for uGUI's Slider (UnityEngine.UI): holds a value clamped to [minValue, maxValue] for the host's screen.
+// Stand-in for uGUI's Slider (UnityEngine.UI): holds a value clamped to [m_MinValue, m_MaxValue] for the host's screen.
 using UnityEngine;
 
 namespace UnityEngine.UI
@@ -9,8 +9,6 @@ namespace UnityEngine.UI
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
         public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
     }
 }

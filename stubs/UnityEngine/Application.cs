@@ -12,9 +12,6 @@ namespace UnityEngine
 
         public static string persistentDataPath => Path.Combine(AppContext.BaseDirectory, "PersistentData");
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath => AppContext.BaseDirectory;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
 
         public static void Quit() { Host.QuitRequested = true; }
 

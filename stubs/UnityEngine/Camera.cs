@@ -1,5 +1,5 @@
 // Stand-in for Unity's Camera (UnityEngine): Camera.main, a perspective projection (vertical fieldOfView, aspect)
-// for ViewportPointToRay and WorldToViewportPoint. Nothing is rendered.
+// for ViewportPointToRay. Nothing is rendered.
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -7,7 +7,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float aspect = 16f / 9f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         /// <summary>The first enabled camera on an active scene object; one tagged "MainCamera" is preferred.</summary>
         public static Camera main
@@ -34,16 +33,6 @@ namespace UnityEngine
             Vector3 local = new Vector3((pos.x * 2f - 1f) * t * aspect, (pos.y * 2f - 1f) * t, 1f);
             Vector3 dir = transform.rotation * local;
             return new Ray(transform.position + dir * nearClipPlane, dir);
-        }
-
-        /// <summary>x, y in 0..1 inside the view; z is the depth in front of the camera in world units.</summary>
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float t = TanHalfFov;
-            float z = local.z;
-            if (Mathf.Abs(z) < 1e-6f) z = z < 0f ? -1e-6f : 1e-6f;
-            return new Vector3(local.x / (z * t * aspect) * 0.5f + 0.5f, local.y / (z * t) * 0.5f + 0.5f, local.z);
         }
     }
 }

@@ -4,8 +4,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         [SerializeField] private bool m_Enabled = true;
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isTrigger;
+        public bool enabled { get => m_Enabled; }
     }
 
     public class SphereCollider : Collider

@@ -1,7 +1,5 @@
-// Stand-in for Unity's Component (UnityEngine): something attached to a GameObject; forwards name, tag,
+// Stand-in for Unity's Component (UnityEngine): something attached to a GameObject; forwards name,
 // transform and the GetComponent family to its GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -12,12 +10,10 @@ namespace UnityEngine
 
         public GameObject gameObject => owner;
         public Transform transform => owner?.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
         internal override string GetName() => owner != null ? owner.name : base.GetName();
         internal override void SetName(string value) { if (owner != null) owner.name = value; else base.SetName(value); }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);

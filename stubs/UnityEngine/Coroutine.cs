@@ -94,13 +94,6 @@ namespace UnityEngine
             all.RemoveAll(c => c.done);
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine routine, IEnumerator enumerator)
-        {
-            foreach (Coroutine c in all)
-                if (c.owner == (object)owner && !c.done && (c == (object)routine || (enumerator != null && c.routine == enumerator)))
-                    c.Kill();
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in all)

@@ -15,12 +15,7 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(typeof(Transform), name) { }
-        public GameObject(string name, params Type[] components) : this(typeof(Transform), name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(Type transformType, string name)
         {
             this.name = name;
@@ -31,7 +26,6 @@ namespace UnityEngine
         }
 
         public Transform transform => transformRef;
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy
         {

@@ -17,8 +17,5 @@ namespace UnityEngine
             }
             return Coroutine.Start(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) => Coroutine.Stop(this, routine, null);
-        public void StopCoroutine(IEnumerator routine) => Coroutine.Stop(this, null, routine);
-        public void StopAllCoroutines() => Coroutine.StopAll(this);
     }
 }

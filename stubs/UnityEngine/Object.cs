@@ -15,8 +15,6 @@ namespace UnityEngine
         internal virtual string GetName() => objectName;
         internal virtual void SetName(string value) => objectName = value ?? "";
 
-        public int GetInstanceID() => instanceId;
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) =>
             IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -29,12 +27,6 @@ namespace UnityEngine
         // ---- Instantiate (see Instantiation.cs) ----
         public static T Instantiate<T>(T original, Transform parent = null) where T : Object =>
             (T)Instantiation.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Instantiation.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Instantiation.Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Instantiation.Clone(original, parent, false, position, rotation);
 
         // ---- Destroy ----
         public static void Destroy(Object obj, float t = 0f) => Engine.QueueDestroy(obj, t);

@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             [SerializeField] private float m_Constant;
             public MinMaxCurve(float constant) { m_Constant = constant; }
-            public float constant { get => m_Constant; set => m_Constant = value; }
+            public float constant { get => m_Constant; }
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 
@@ -21,31 +21,25 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public MinMaxCurve startSpeed { get => ps.m_StartSpeed; set => ps.m_StartSpeed = value; }
-            public MinMaxCurve startLifetime { get => ps.m_StartLifetime; set => ps.m_StartLifetime = value; }
+            public MinMaxCurve startSpeed { set => ps.m_StartSpeed = value; }
+            public MinMaxCurve startLifetime { set => ps.m_StartLifetime = value; }
             public int maxParticles { get => ps.m_MaxParticles; set => ps.m_MaxParticles = value; }
-            public bool loop { get => ps.m_Loop; set => ps.m_Loop = value; }
         }
 
         public struct EmissionModule
         {
             readonly ParticleSystem ps;
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get => ps.m_EmissionEnabled; set => ps.m_EmissionEnabled = value; }
             public MinMaxCurve rateOverTime { get => ps.m_RateOverTime; set => ps.m_RateOverTime = value; }
         }
 
         [SerializeField] private MinMaxCurve m_StartSpeed = 5f;
         [SerializeField] private MinMaxCurve m_StartLifetime = 5f;
         [SerializeField] private int m_MaxParticles = 1000;
-        [SerializeField] private bool m_Loop = true;
-        [SerializeField] private bool m_EmissionEnabled = true;
         [SerializeField] private MinMaxCurve m_RateOverTime = 10f;
-        private bool playing;
 
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
-        public bool isPlaying => playing;
         /// <summary>Stand-in only: how many shots Play has fired.</summary>
         public int ShotCount { get; private set; }
 
@@ -53,7 +47,6 @@ namespace UnityEngine
         public void Play(bool withChildren)
         {
             if (!gameObject.activeInHierarchy) return;   // as Unity: an inactive system does not play
-            playing = true;
             ShotCount++;
             float length = m_StartSpeed.constant * m_StartLifetime.constant;
             if (!Physics.Raycast(transform.position, transform.forward, out RaycastHit hit, length)) return;
@@ -61,9 +54,6 @@ namespace UnityEngine
             foreach (MonoBehaviour script in gameObject.GetComponents<MonoBehaviour>())
                 if (script != null) Host.Send(script, "OnParticleCollision", hitObject);
         }
-
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren) { playing = false; }
     }
 
     public class ParticleSystemRenderer : Component

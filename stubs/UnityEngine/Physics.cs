@@ -7,27 +7,16 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Cast(ray.origin, ray.direction, 0f, out hitInfo, maxDistance, layerMask);
 
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(ray.origin, ray.direction, 0f, out _, maxDistance, layerMask);
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, direction, 0f, out _, maxDistance, layerMask);
 
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo,
             Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Cast(center, direction, halfExtents.magnitude, out hitInfo, maxDistance, layerMask);
-
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo,
-            float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, direction, radius, out hitInfo, maxDistance, layerMask);
 
         /// <summary>World centre and radius of a sphere collider.</summary>
         internal static void WorldSphere(SphereCollider c, out Vector3 centre, out float radius)
@@ -65,7 +54,7 @@ namespace UnityEngine
                 found = true;
                 Vector3 sweepCentre = origin + d * t;
                 Vector3 n = (sweepCentre - centre).normalized;
-                hitInfo = new RaycastHit { point = centre + n * r, normal = n, distance = t, m_Collider = c };
+                hitInfo = new RaycastHit { point = centre + n * r, m_Collider = c };
             }
             return found;
         }

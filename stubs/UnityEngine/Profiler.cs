@@ -1,10 +1,7 @@
-// Stand-in for Unity's Profiler (UnityEngine.Profiling): samples are ignored.
+// Stand-in for Unity's Profiler (UnityEngine.Profiling): only its namespace is imported by the scripts.
 namespace UnityEngine.Profiling
 {
     public static class Profiler
     {
-        public static void BeginSample(string name) { }
-        public static void BeginSample(string name, Object targetObject) { }
-        public static void EndSample() { }
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         static string Norm(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type type)
         {
@@ -43,7 +42,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 
         /// <summary>Every asset of the type under the folder ("" = all): registered ones, then JSON files.</summary>
         public static Object[] LoadAll(string path, Type type)

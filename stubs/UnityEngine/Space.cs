@@ -1,5 +1,5 @@
 // Stand-in for Unity's Space enum (UnityEngine): the frame Transform.Rotate/Translate work in.
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { Self = 1 }
 }

@@ -69,7 +69,7 @@ namespace StellarRaider.Tests
             Assert.Null(Show(s, "CreditsText"));
             s = Play.Do("click close", "click ShowCredits");
             Assert.Null(Show(s, "Controls"));
-            Assert.Equal("Stellar Raider: rob the convoys, outrun their escorts.", Show(s, "CreditsText"));
+            Assert.Equal("Rob the convoys, outrun their escorts.", Show(s, "CreditsText"));
 
             s = Play.Do("click close", "click LoadGame");
             Assert.StartsWith("== SpaceEnvironment", s);

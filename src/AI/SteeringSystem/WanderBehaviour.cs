@@ -22,7 +22,7 @@ namespace StellarRaider.AI.SteeringSystem
         public override SteeringData? GetSteering(SteeringBehaviourBase steeringbase)
         {
             // The target is kept on the sphere, so the drift never takes the heading more than
-            // atan(radius / distance) off forward.
+            // asin(radius / distance) off forward.
             wanderTarget += Random.onUnitSphere * wanderJitter;
             wanderTarget = wanderTarget.normalized * wanderRadius;
 

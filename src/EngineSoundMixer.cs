@@ -23,9 +23,10 @@ public class EngineSoundMixer : MonoBehaviour
     }
 
     private void OnEnable() {
-        // Pitch is applied before Play so the event starts at the configured pitch.
-        SetPitch();
+        // Play makes the event instance, and the pitch set straight after it still reaches the
+        // event before its first update, so the event starts at the configured pitch.
         emmitter.Play();
+        SetPitch();
     }
 
     private void OnDisable() {

@@ -62,11 +62,11 @@ namespace StellarRaider.AI
                     break;
                 case FighterState.Guard:
 
-                    // The state is only switched to Flock here; the rest of the case still runs
-                    // this frame.
+                    // A dead fighter goes back to Flock and this frame ends here.
                     if (fighterShip == null || !fighterShip.IsAlive())
                     {
                         state = FighterState.Flock;
+                        break;
                     }
 
                     // All three conditions must hold to attack; losing any one sends the fighter

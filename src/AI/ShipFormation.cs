@@ -33,11 +33,9 @@ public class ShipFormation : MonoBehaviour
             offsetDepth /= 2;
         }
 
-        // Only one component of each rotated axis is taken, so the offset matches the intended
-        // slot only when the transform is axis-aligned.
-        v.x = (transform.right * offsetDepth * coord.x).x;
-        v.y = (transform.up * offsetDepth * coord.y).y;
-        v.z = (transform.forward * formationDepth * -coord.z).z;
+        v = transform.right * offsetDepth * coord.x
+            + transform.up * offsetDepth * coord.y
+            + transform.forward * formationDepth * -coord.z;
         return v;
     }
 
@@ -77,7 +75,7 @@ public class ShipFormation : MonoBehaviour
 
     private void drawPoint(Vector3Int coor)
     {
-        Gizmos.DrawSphere(GetPointForCoordinate(coor), 1f);
+        Gizmos.DrawSphere(transform.position + GetPointForCoordinate(coor), 1f);
     }
 
     private Vector3[] drawLevel(Vector3 startingpoint, Color color)

@@ -130,15 +130,14 @@ namespace StellarRaider.Dialogue
             public string fileKey;
         };
     /// <summary>
-    /// Static because the static FMOD callback must reach the playing entry; there can be only one
-    /// manager at a time anyway.
+    /// Static, and so shared by every manager; there can be only one manager at a time anyway.
     /// </summary>
     private static Queue<Dialogue> dialogueQueue = new Queue<Dialogue>();
     private static EventInstanceData currentlyPlayingMoment = null;
 
     /// <summary>
     /// Runs every frame: starts the next line only when nothing is playing, then ends the current
-    /// line on SOUND_STOPPED or after watchdogTimeout seconds.
+    /// line once its sound has stopped or after watchdogTimeout seconds.
     /// </summary>
     private void checkQueue()
         {
@@ -147,18 +146,24 @@ namespace StellarRaider.Dialogue
                 var newMoment = dialogueQueue.Dequeue();
                 currentlyPlayingMoment = PlayFile(newMoment.fileKey);
                 setSubtitle(newMoment.subtitleLine);
+
+                // A line started while the game is paused waits, paused, for the resume.
+                if (isGamePaused)
+                {
+                    currentlyPlayingMoment.eventInstance.setPaused(true);
+                }
             }
 
             // The callback type is written from FMOD's callback, so this sees whatever type
-            // arrived last; a later callback can overwrite SOUND_STOPPED before it is read.
-            if (currentlyPlayingMoment != null && currentlyPlayingMoment.voiceData.eventCallbackType == EVENT_CALLBACK_TYPE.SOUND_STOPPED)
+            // arrived last; STOPPED or DESTROYED may follow SOUND_STOPPED in the same update.
+            if (currentlyPlayingMoment != null && !IsVoicePlaying(currentlyPlayingMoment))
             {
                 currentlyPlayingMoment = null;
                 setSubtitle(null);
             }
 
-            // Watchdog for a sound that never reports stopping; startTime uses Time.time, so time
-            // spent paused also counts towards the timeout.
+            // Watchdog for a sound that never reports stopping; startTime uses Time.time, which
+            // stands still while the game is paused, so time spent paused does not count.
             if (currentlyPlayingMoment != null && Time.time - currentlyPlayingMoment.startTime > watchdogTimeout)
             {
                 try
@@ -279,9 +284,9 @@ namespace StellarRaider.Dialogue
         {
             var voiceData = new VoiceData();
             voiceData.key = assetKey;
-            // The handle pins the key string so FMOD can hand it back through user data; it is
+            // The handle keeps the voice data so FMOD can hand it back through user data; it is
             // freed in the DESTROYED callback.
-            var voiceDataHandler = GCHandle.Alloc(voiceData.key);
+            var voiceDataHandler = GCHandle.Alloc(voiceData);
             var instanceData = new EventInstanceData
             {
                 voiceData = voiceData,
@@ -304,17 +309,14 @@ namespace StellarRaider.Dialogue
         [AOT.MonoPInvokeCallback(typeof(FMOD.Studio.EVENT_CALLBACK))]
         static FMOD.RESULT DialogueEventCallback(FMOD.Studio.EVENT_CALLBACK_TYPE type, IntPtr instancePtr, IntPtr parameterPtr)
         {
-            // Every callback type is recorded on the current entry, whichever instance it came
-            // from.
-            if (currentlyPlayingMoment != null)
-            {
-                currentlyPlayingMoment.voiceData.eventCallbackType = type;
-            }
-
             FMOD.Studio.EventInstance instance = new FMOD.Studio.EventInstance(instancePtr);
             instance.getUserData(out IntPtr voicePtr);
             GCHandle voiceDataHandle = GCHandle.FromIntPtr(voicePtr);
-            string strData = voiceDataHandle.Target as string;
+            VoiceData voiceData = voiceDataHandle.Target as VoiceData;
+
+            // Every callback type is recorded on the entry of the instance it came from.
+            voiceData.eventCallbackType = type;
+            string strData = voiceData.key;
 
             switch (type)
             {

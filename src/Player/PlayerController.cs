@@ -62,7 +62,7 @@ namespace StellarRaider.Player
 
         /// <summary>
         /// A new Controls object is created each time the component is enabled, and OnDisable
-        /// unhooks the callbacks again.
+        /// unhooks the callbacks again and disposes of it.
         /// </summary>
         private void OnEnable()
         {
@@ -75,6 +75,7 @@ namespace StellarRaider.Player
         {
             controls.Disable();
             controls.ShipControls.RemoveCallbacks(this);
+            controls.Dispose();
         }
 
         /// <summary>

@@ -88,8 +88,9 @@ namespace StellarRaider.Player
                 health.HealthChanged += HealthChanged;
 
                 // Runs the health check right away, so picking a ship that is already dead clears
-                // the selection at once and raises a change with null.
+                // the selection at once and raises a change with null, and nothing more.
                 HealthChanged(health.HealthPoints, health.MaxHealthPoints);
+                if (SelectedShip == null) return;
             }
 
             // Searched in parents, so the controller may sit higher up the hierarchy than the

@@ -58,9 +58,9 @@ namespace StellarRaider.Ships
         }
 
         /// <summary>
-        /// Passive changes, such as the initial level, set the max without touching current HP;
-        /// in-play level ups keep the same damage taken. Example: 80/100 rising to max 150 becomes
-        /// 130/150.
+        /// Passive changes, such as the initial level, set the max without touching current HP,
+        /// except that a ship still at full health stays full; in-play level ups keep the same
+        /// damage taken. Example: 80/100 rising to max 150 becomes 130/150.
         /// </summary>
         private void LevelChanged(int newLevel, bool passive)
         {
@@ -68,6 +68,11 @@ namespace StellarRaider.Ships
 
             if (passive)
             {
+                // Start may have filled HP before the initial level was known.
+                if (HealthPoints == MaxHealthPoints)
+                {
+                    HealthPoints = newMaxAmount;
+                }
                 MaxHealthPoints = newMaxAmount;
             }
             else if (newMaxAmount >= MaxHealthPoints)
@@ -186,11 +191,11 @@ namespace StellarRaider.Ships
             //Early out if we are already dead
             if (isDead) { return; }
 
-            OnDeath?.Invoke();
-
-            // Set after invoking OnDeath, so a listener calling TakeDamage during OnDeath would
-            // still be processed.
+            // Set before invoking OnDeath, so a listener calling TakeDamage during OnDeath is
+            // ignored.
             isDead = true;
+
+            OnDeath?.Invoke();
 
         }
 

@@ -22,14 +22,17 @@ namespace StellarRaider.UI {
 
         /// <summary>
         /// Unhooks the previous inventory first so the display follows one inventory at a time,
-        /// then refreshes through OnEnable.
+        /// then, if enabled, refreshes through OnEnable.
         /// </summary>
         public void SetInvetoryToMonitor(Ships.CargoInventory cargoInventory) {
             if (inventory != null) {
                 inventory.OnChange -= OnCargoChanged;
             }
             inventory = cargoInventory;
-            OnEnable();
+            // A disabled display hooks up when it is enabled.
+            if (isActiveAndEnabled) {
+                OnEnable();
+            }
         }
 
         void OnEnable() {

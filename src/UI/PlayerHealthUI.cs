@@ -24,7 +24,7 @@ namespace StellarRaider.UI {
 
         void Start() {
             PlayerShip go = FindAnyObjectByType<PlayerShip>();
-            GameObject playerShip = go.gameObject;
+            GameObject playerShip = go != null ? go.gameObject : null;
             if (playerShip == null) {
                 Debug.LogError("Player Health UI Failed to find player object.");
                 return;
@@ -49,7 +49,8 @@ namespace StellarRaider.UI {
         }
 
         private void OnDestroy() {
-            health.HealthChanged -= HealthChanged;
+            if (health != null)
+                health.HealthChanged -= HealthChanged;
         }
         private void OnEnable() {
             if(health != null) 

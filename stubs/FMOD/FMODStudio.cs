@@ -1,7 +1,8 @@
 // Stand-in for FMOD Studio's API (FMOD.Studio): EventInstance (handles, user data, pitch, parameters, pause, callbacks)
 // and the Studio System. As FMOD's studio update does, the per-frame update (RuntimeManager hooks it to Host.FrameUpdated)
-// sends the callbacks: CREATE_PROGRAMMER_SOUND after start, SOUND_STOPPED when the programmer sound ends, STOPPED
-// after stop, DESTROY_PROGRAMMER_SOUND and DESTROYED once a released instance has stopped. No audio is played.
+// sends the callbacks: CREATE_PROGRAMMER_SOUND after start, SOUND_STOPPED when the programmer sound ends (the event,
+// a one-shot, stops with it), STOPPED after stop, DESTROY_PROGRAMMER_SOUND and DESTROYED once a released instance has
+// stopped. No audio is played.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -176,6 +177,7 @@ namespace FMOD.Studio
                     {
                         e.soundPlaying = false;
                         Send(e, EVENT_CALLBACK_TYPE.SOUND_STOPPED, IntPtr.Zero);
+                        e.stopPending = true;
                     }
                 }
 

@@ -319,7 +319,9 @@ namespace StellarRaider.Tests
             Play.Scene("SpaceEnvironment", 2);
             var enemy = Wave(0).GetComponentInChildren<AIFighterShip>();
             GameObject smoke = Scenes.Find("Smoke"), fire = Scenes.Find("Fire");
-            Player.Health.TakeDamage(55f, enemy);
+            Player.Health.TakeDamage(50f, enemy);                             // on the smoke's threshold: not below it
+            Assert.False(smoke.activeSelf);
+            Player.Health.TakeDamage(5f, enemy);
             var s = Play.Do("wait 0.02");
             Assert.Equal("45/100", Show(s, "HealthText"));
             Assert.Equal("0.45", Show(s, "HealthBar"));

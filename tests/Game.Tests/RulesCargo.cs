@@ -77,6 +77,16 @@ namespace StellarRaider.Tests
             Host.Run(0.1f);
             Assert.True(far != null);   // the dead collect nothing
             Assert.Equal(0, hold.water);
+
+            var credits = Scenes.Find("PlayerCargoCredits").GetComponent<TMP_Text>();
+            var display = credits.GetComponentInParent<UI.CargoUI>();
+            display.enabled = false;
+            display.SetInvetoryToMonitor(hold);   // set while disabled
+            display.enabled = true;
+            display.enabled = false;
+            string shown = credits.text;
+            hold.AddCargo(CargoType.Credits, 5);
+            Assert.Equal(shown, credits.text);   // a disabled display follows nothing
         }
     }
 }

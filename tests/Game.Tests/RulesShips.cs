@@ -29,7 +29,7 @@ namespace StellarRaider.Tests
             var health = victim.GetComponent<ShipHealth>();
             int deaths = 0;
             var onDeath = new UnityEvent();
-            onDeath.AddListener(() => deaths++);
+            onDeath.AddListener(() => { if (deaths++ == 0) health.TakeDamage(10f, killer); });   // an explosion hits the wreck
             Host.Set(health, "OnDeath", onDeath);
             Host.Step(0.02f);
             Assert.Equal(50f, health.HealthPoints);
@@ -75,6 +75,16 @@ namespace StellarRaider.Tests
             float hit = health.HealthPoints;
             Host.Run(4.9f);
             Assert.Equal(hit, health.HealthPoints);
+
+            var veteran = new GameObject("Veteran");   // its health starts before its level is known
+            veteran.SetActive(false);
+            var fresh = veteran.AddComponent<ShipHealth>();
+            Play.Add<BaseStat>(veteran, "characterClass", ShipClass.Player);
+            Play.Add<Experiance>(veteran, "experiencePoints", 100f);
+            veteran.SetActive(true);
+            Host.Step(0.02f);
+            Assert.Equal(120f, fresh.MaxHealthPoints);
+            Assert.Equal(120f, fresh.HealthPoints);
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using StellarRaider.AI.SteeringSystem;
+using StellarRaider.Ships.AI;
+using StellarRaider.Ships.Stats;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +68,27 @@ namespace StellarRaider.Tests
             Play.Log.Clear();
             Assert.Null(broken.GetSteering(steeringBase));
             Assert.Contains(Play.Log, l => l.StartsWith("Warning: Re-setting steering system"));
+        }
+
+        [Fact]
+        public void PursuitAimsWhereTheTargetWillBe()
+        {
+            var ship = Ship(out var steeringBase);
+            var pursue = ship.AddComponent<PursueBehaviour>();
+            var target = new GameObject("Target");
+            target.SetActive(false);
+            Play.Add<BaseStat>(target, "characterClass", ShipClass.Fighter, "startingLevel", 1);
+            var mover = target.AddComponent<AIFighterShip>();
+            var targetBase = target.AddComponent<SteeringBehaviourBase>();
+            target.SetActive(true);
+            ship.SetActive(true);
+            target.transform.position = new Vector3(0f, 0f, 100f);
+            target.transform.rotation = Quaternion.LookRotation(Vector3.right);
+            Host.Set(mover, "forwardSpeed", 30f);
+            Host.Set(pursue, "target", targetBase);
+
+            var aim = pursue.GetSteering(steeringBase).Value.Direction;
+            Assert.True(Vector3.Angle(aim, new Vector3(60f, 0f, 100f)) < 0.1f, aim.ToString());   // 2 s ahead at 30 m/s
         }
     }
 }

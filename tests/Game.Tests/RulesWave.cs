@@ -49,6 +49,15 @@ namespace StellarRaider.Tests
             Assert.True(wave.IsComplete);
             Host.Run(1.1f);
             Assert.True(wave == null);
+
+            var leaving = new GameObject("Leaving wave").AddComponent<Wave>();
+            leaving.SetupWave(new Vector3(0f, 0f, 300f), Resources.Load<CargoShipDetails>("CargoShipDetails/DustyLark"),
+                new[] { Tuple.Create("Ace", Resources.Load<GameObject>("Prefabs/Fighter"), 1) }, 1f);
+            UnityEngine.Object.Destroy(leaving.GetComponentInChildren<AICargoController>().gameObject);   // its cargo ship is gone
+            Play.Log.Clear();
+            Host.Run(1.5f);
+            Assert.True(leaving.IsComplete);
+            Assert.DoesNotContain(Play.Log, l => l.StartsWith("Error: "));
         }
     }
 }

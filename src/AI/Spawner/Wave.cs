@@ -101,7 +101,7 @@ namespace StellarRaider.AI.Spawner
         {
             if (Time.time > leaveTime)
             {
-                cargoController?.JumpAway(0f);   
+                if (cargoController != null) cargoController.JumpAway(0f);
 
                 foreach (AIFighterController fighter in fighterEscorts)
                 {

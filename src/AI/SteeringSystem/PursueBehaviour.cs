@@ -54,9 +54,9 @@ namespace StellarRaider.AI.SteeringSystem
                 prediction = distance / speed;
             }
 
-            // TransformPoint works in the target's local space, so the offset along its forward
-            // axis is scaled by the target's scale.
-            Vector3 predictedTarget = target.transform.TransformPoint(0, 0, prediction);
+            // The prediction is a time in seconds, so the lead along the target's forward axis is
+            // the distance the target covers in it.
+            Vector3 predictedTarget = target.transform.position + target.transform.forward * (speed * prediction);
 
             Debug.DrawLine(transform.position, predictedTarget, Color.magenta);
             Debug.DrawLine(target.transform.position, predictedTarget, Color.blue);

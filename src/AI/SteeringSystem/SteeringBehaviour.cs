@@ -64,7 +64,7 @@ namespace StellarRaider.AI.SteeringSystem
 
             var steeringData = GetSteeringData(this, steerings);
             if (steeringData is var data && data != null)
-                target.SetTargetVelocity(data.Value.Direction, data.Value.Throttle ?? 0.0f);
+                target?.SetTargetVelocity(data.Value.Direction, data.Value.Throttle ?? 0.0f);
             else
                 ResetSteering();
         }
@@ -143,12 +143,12 @@ namespace StellarRaider.AI.SteeringSystem
     {
         private static SteeringBehaviourManager instance;
 
-        public static IReadOnlyCollection<SteeringBehaviourBase> SteerableObjects { get; private set; }
+        public static IReadOnlyCollection<SteeringBehaviourBase> SteerableObjects { get; private set; } = new List<SteeringBehaviourBase>();
         /// <summary>
-        /// This is null until the manager's first Update. Between updates it can still hold ships
+        /// This is empty until the manager's first Update. Between updates it can still hold ships
         /// that were deregistered or destroyed.
         /// </summary>
-        public static IReadOnlyCollection<Transform> SteerableTransforms { get; private set; }
+        public static IReadOnlyCollection<Transform> SteerableTransforms { get; private set; } = new List<Transform>();
         List<SteeringBehaviourBase> steerableObjects;
 
         bool requiresUpdate;

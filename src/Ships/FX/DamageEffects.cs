@@ -55,9 +55,9 @@ namespace StellarRaider.Ships.FX
             //find the level that has changed.
             foreach(var effect in effectLevels)
             {
-                // Strict comparisons mean a value landing exactly on a threshold does not count as
-                // falling below it. Rising uses >=, so returning to the threshold does count.
-                if(normalizedHealth < effect.normalizedHealthLevel && currentNormalizedHealth > effect.normalizedHealthLevel)
+                // A value exactly on a threshold counts as at or above it: landing on it is not a
+                // fall, leaving it downward is, and returning to it is a rise.
+                if(normalizedHealth < effect.normalizedHealthLevel && currentNormalizedHealth >= effect.normalizedHealthLevel)
                 {
                     effect.OnFallBellow?.Invoke();
                     continue;

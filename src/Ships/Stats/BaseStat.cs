@@ -156,11 +156,12 @@ namespace StellarRaider.Ships.Stats
         private void GetModifiersFor( Stats stat, out float additive, out float percentage)
         {
             // Modifiers come from every provider on this GameObject only, not its children.
-            // shouldUseModifiers is not checked here.
             var modifiers = GetComponents<IStatModifierProvider>();
 
             additive = 0;
             percentage = 0f;
+
+            if (!shouldUseModifiers) return;
 
             foreach (var modifier in modifiers)
             {

@@ -24,7 +24,6 @@ public class ShipFormation : MonoBehaviour
     private Vector3 GetPointForCoordinate(Vector3Int coord)
     {
         Vector3 v;
-        v = new Vector3();
 
         var offsetDepth = formationDepth;
 

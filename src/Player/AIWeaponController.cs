@@ -6,7 +6,7 @@ namespace StellarRaider.Player
 {
     public class AIWeaponController : ShipWeaponController
     {
-        [HeaderAttribute("=== Primary Weapon Settings ===")]
+        [Header("=== Primary Weapon Settings ===")]
         [SerializeField]
         private WeaponMode primaryWeaponMode;
         [SerializeField]

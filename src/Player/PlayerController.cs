@@ -29,7 +29,7 @@ namespace StellarRaider.Player
 
         [SerializeField]
         private float HailRange = 1000;
-        [HeaderAttribute("=== Cross Hair Settings ===")]
+        [Header("=== Cross Hair Settings ===")]
         [SerializeField]
         private Image crossHair;
         [SerializeField]

@@ -11,14 +11,14 @@ namespace StellarRaider.AI.Spawner
     /// </summary>
     public class SpawnManager : MonoBehaviour
     {
-        [HeaderAttribute("=== Wave Length ===")]
+        [Header("=== Wave Length ===")]
         [SerializeField]
         [Tooltip("The maximum number of waves that can be spawned at any one momment")]
         private int maxWaves = 4;
         [SerializeField]
         [Tooltip("Measured in seconds.")]
         private float minWaveLength = 5 * 60f, maxWaveLength = 10 * 60f;
-        [HeaderAttribute("=== Wave Spawn Delay ===")]
+        [Header("=== Wave Spawn Delay ===")]
         [SerializeField]
         [Tooltip("Measured in seconds.")]
         private float minSpawnDelay = 5f;
@@ -26,7 +26,7 @@ namespace StellarRaider.AI.Spawner
         [Tooltip("Measured in seconds.")]
         private float maxSpawnDelay = 25f;
 
-        [HeaderAttribute("=== Spawn Location ===")]
+        [Header("=== Spawn Location ===")]
         [SerializeField]
         [Tooltip("")]
         private Vector3 spawnPointOffset = Vector3.zero;
@@ -41,7 +41,7 @@ namespace StellarRaider.AI.Spawner
 
         private Stack<string> randomizedFighterNames = new Stack<string>();
 
-        [HeaderAttribute("=== Cargo Ship Settings ===")]
+        [Header("=== Cargo Ship Settings ===")]
         [SerializeField]
         private CargoShipTypeWeightings[] spawnableCargoShipTypes = new CargoShipTypeWeightings[0];
         private Dictionary<CargoShipType, Stack<CargoShipDetails>> cargoShipDetails = new Dictionary<CargoShipType, Stack<CargoShipDetails>>();

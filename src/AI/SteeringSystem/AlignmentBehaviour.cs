@@ -14,8 +14,7 @@ namespace StellarRaider.AI.SteeringSystem
 
         public override SteeringData? GetSteering(SteeringBehaviourBase steeringbase)
         {
-            SteeringData steerData;
-            steerData = new SteeringData();
+            SteeringData steerData = new SteeringData();
 
             var countFlockNeighbours = 0;
 

@@ -22,8 +22,7 @@ namespace StellarRaider.AI.SteeringSystem
             }
 
 
-            SteeringData steerData;
-            steerData = new SteeringData();
+            SteeringData steerData = new SteeringData();
 
             var difference = target.position - transform.position;
             var distance = difference.magnitude;
@@ -33,7 +32,7 @@ namespace StellarRaider.AI.SteeringSystem
             if (distance < targetRadius)
             {
                 steerData.Direction = Vector3.zero;
-                return steerData; ;
+                return steerData;
             }
 
             float decelerationSpeed;

@@ -37,8 +37,7 @@ namespace StellarRaider.AI.SteeringSystem
             }
 
 
-            SteeringData steerData;
-            steerData = new SteeringData();
+            SteeringData steerData = new SteeringData();
 
             var difference = target.position - transform.position;
 

@@ -63,8 +63,8 @@ namespace StellarRaider.AI.SteeringSystem
             }
 
             var steeringData = GetSteeringData(this, steerings);
-            if (steeringData is var data && data != null)
-                target?.SetTargetVelocity(data.Value.Direction, data.Value.Throttle ?? 0.0f);
+            if (steeringData != null)
+                target?.SetTargetVelocity(steeringData.Value.Direction, steeringData.Value.Throttle ?? 0.0f);
             else
                 ResetSteering();
         }
@@ -76,7 +76,6 @@ namespace StellarRaider.AI.SteeringSystem
         /// </summary>
         internal static SteeringData? GetSteeringData(SteeringBehaviourBase behaviourBase, Steering[] steerings)
         {
-            SteeringData? steeringData;
             Vector3 cumulativeMovement = Vector3.zero;
             float cumulativeThrottle = 0;
             float cumulativeWeight = 0;
@@ -90,13 +89,13 @@ namespace StellarRaider.AI.SteeringSystem
 
                     var steer = steering.GetSteering(behaviourBase);
 
-                    if (steer is var data && data != null)
+                    if (steer != null)
                     {
-                        cumulativeMovement += data.Value.Direction * steering.Weight;
-                        if (data.Value.Throttle is var dataValue && dataValue != null)
+                        cumulativeMovement += steer.Value.Direction * steering.Weight;
+                        if (steer.Value.Throttle != null)
                         {
                             cumulativeWeight += steering.Weight;
-                            cumulativeThrottle += dataValue.Value * steering.Weight;
+                            cumulativeThrottle += steer.Value.Throttle.Value * steering.Weight;
                         }
 
                     }
@@ -110,26 +109,24 @@ namespace StellarRaider.AI.SteeringSystem
                     // Negative weights can make the total negative. In that case the throttle is
                     // 0.
                     float throttle = cumulativeWeight > 0 ? (cumulativeThrottle / cumulativeWeight) : 0;
-                    steeringData = new SteeringData()
+                    return new SteeringData()
                     {
                         Direction = cumulativeMovement,
                         Throttle = throttle
                     };
-                    return steeringData;
                 }
                 
                 // No behaviour gave a throttle, so Throttle is null and the caller chooses the
                 // default.
-                steeringData = new SteeringData()
+                return new SteeringData()
                 {
                     Direction = cumulativeMovement,
                     Throttle = null
                 };
-                return steeringData;
             }
             catch (Exception e)
             {
-                Debug.LogWarning("Re-setting steering system, " + e?.Message, behaviourBase);
+                Debug.LogWarning("Re-setting steering system, " + e.Message, behaviourBase);
                 return null;
             }
         }
@@ -207,7 +204,7 @@ namespace StellarRaider.AI.SteeringSystem
                 SteerableObjects = steerableObjects;
                 SteerableTransforms = steerableObjects.Select(a => a != null ? a.transform : null).ToList();
 
-                ObjectCounter = steerableObjects.Count();
+                ObjectCounter = steerableObjects.Count;
             }
         }
     }

@@ -76,8 +76,7 @@ namespace StellarRaider.UI {
                     // seconds before the callback.
                     t = (Time.time - startTime) / FadeUpTime; 
 
-                    var i = Mathf.Lerp(0, 1.0f, t);
-                    canvas.alpha = i;
+                    canvas.alpha = Mathf.Lerp(0, 1.0f, t);
                     yield return null;
                 }
             }
@@ -85,13 +84,11 @@ namespace StellarRaider.UI {
                 if (DwellTime > 0) {
                     yield return new WaitForSeconds(DwellTime);
                 }
-                // Here t holds the start time and startTime holds the progress.
-                float t = Time.time;
-                float startTime =0.0f;
-                while (startTime < 1.0f) {
-                    startTime = (Time.time - t) / FadeDownTime;
-                    var i = Mathf.Lerp(1.0f, 0.0f, startTime);
-                    canvas.alpha = i;
+                float startTime = Time.time;
+                float t = 0.0f;
+                while (t < 1.0f) {
+                    t = (Time.time - startTime) / FadeDownTime;
+                    canvas.alpha = Mathf.Lerp(1.0f, 0.0f, t);
                     yield return null;
                 }
 

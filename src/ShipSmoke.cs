@@ -27,8 +27,7 @@ public class ShipSmoke : MonoBehaviour {
             emission.rateOverTime = Mathf.Max(minEmissionRate, Mathf.Abs(speed) * maxEmissionRate);
             var main = ps.main;
             if(main.maxParticles != maxParticals) {
-                var newMain = ps.main;
-                newMain.maxParticles = maxParticals;
+                main.maxParticles = maxParticals;
             }
         }
     }

@@ -53,8 +53,6 @@ public class ShipFormation : MonoBehaviour
             return SquadLeader.JoinFormation(requestingShip);
         }
 
-        var isSquadLeader = requestingShip.IsSquadLeader;
-
         return this;
     }
 

@@ -109,8 +109,8 @@ namespace StellarRaider.Ships
         /// </summary>
         public static CargoType GetRandomCargoType() 
         {
-            var v = Enum.GetNames(typeof(CargoType)).Count();
-            return (CargoType)UnityEngine.Random.Range(0, v);
+            var cargoTypeCount = Enum.GetNames(typeof(CargoType)).Length;
+            return (CargoType)UnityEngine.Random.Range(0, cargoTypeCount);
         }
 
         internal void DropCargo(float percentageToDrop)

@@ -17,10 +17,10 @@ using Xunit;
 namespace StellarRaider.Tests
 {
     /// <summary>
-    /// One test per job of JOBS.md, played through the example's scenes as a player would: actions
-    /// pressed, buttons clicked, time waited, and the screen read back.
+    /// One test for each thing the game offers, played through the example's scenes as a player
+    /// would: actions pressed, buttons clicked, time waited, and the screen read back.
     /// </summary>
-    public class JobTests
+    public class GameplayTests
     {
         // ---- what the player sees and does ----
 
@@ -60,7 +60,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job01_MainMenuStartsTheGameShowsOnePanelAtATimeListsHighScoresAndQuits()
+        public void MainMenuStartsTheGameShowsOnePanelAtATimeListsHighScoresAndQuits()
         {
             Play.Scene("MainMenu");
             var s = Play.Do("click ShowSettings", "click ShowCredits", "click LoadGame");
@@ -87,7 +87,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job02_FlightThrottleTurnsAndBoostShowOnTheHudInTheEngineSoundAndSmoke()
+        public void FlightThrottleTurnsAndBoostShowOnTheHudInTheEngineSoundAndSmoke()
         {
             Play.Scene("SpaceEnvironment");
             var s = Play.Do("IncreaseThrottle 1", "wait 0.98", "IncreaseThrottle 0", "wait 3");
@@ -126,7 +126,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job03_WeaponsFireInTurnOrTogetherCoolDownAimAtTheCrosshairAndDamageTheShipHit()
+        public void WeaponsFireInTurnOrTogetherCoolDownAimAtTheCrosshairAndDamageTheShipHit()
         {
             Play.Scene("SpaceEnvironment");
             var cargo = Cargo(0);
@@ -159,7 +159,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job04_ScannerSelectsByCrosshairOrWaveShowsTheTargetAndLetsGoOfLostShips()
+        public void ScannerSelectsByCrosshairOrWaveShowsTheTargetAndLetsGoOfLostShips()
         {
             Play.Scene("SpaceEnvironment");
             var first = Cargo(0);
@@ -192,7 +192,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job05_HailingGreetsThenASurrenderedDemandDropsCargoARefusalTurnsTheWaveAndLeavingCloses()
+        public void HailingGreetsThenASurrenderedDemandDropsCargoARefusalTurnsTheWaveAndLeavingCloses()
         {
             Play.Scene("SpaceEnvironment", 9);
             var s = Press("SelectNextWave");
@@ -227,7 +227,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job06_ConvoysSpawnNamedAndLoadedJumpAwayWhenTheirTimeIsUpAndAreReplaced()
+        public void ConvoysSpawnNamedAndLoadedJumpAwayWhenTheirTimeIsUpAndAreReplaced()
         {
             Play.Scene("MainMenu");
             Play.Do("click LoadGame");
@@ -263,7 +263,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job07_EscortsGuardTheirCargoShipAttackAHostilePlayerInRangeAndADamagedCargoShipMaySurrender()
+        public void EscortsGuardTheirCargoShipAttackAHostilePlayerInRangeAndADamagedCargoShipMaySurrender()
         {
             Play.Scene("SpaceEnvironment", 2);
             var cargo = Cargo(0);
@@ -289,7 +289,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job08_SteeringTurnsAndThrottlesTheAIShipsUnderTheirBehaviours()
+        public void SteeringTurnsAndThrottlesTheAIShipsUnderTheirBehaviours()
         {
             Play.Scene("SpaceEnvironment", 2);
             var cargo = Cargo(0);
@@ -314,7 +314,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job09_DamageShowsOnTheHudWithEffectsRepairsKillsRewardTheKillerAndDeathShowsTheScreen()
+        public void DamageShowsOnTheHudWithEffectsRepairsKillsRewardTheKillerAndDeathShowsTheScreen()
         {
             Play.Scene("SpaceEnvironment", 2);
             var enemy = Wave(0).GetComponentInChildren<AIFighterShip>();
@@ -352,7 +352,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job10_ExperienceRaisesTheLevelWithItsHealthAndSpeedAndShowsTheSplashAndMusicCue()
+        public void ExperienceRaisesTheLevelWithItsHealthAndSpeedAndShowsTheSplashAndMusicCue()
         {
             Play.Scene("SpaceEnvironment");
             Player.Health.TakeDamage(20f, Cargo(0));
@@ -375,7 +375,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job11_DialogueShowsOneLineAtATimeHoldsBackRepeatedBarksPausesAndStopsSilentLines()
+        public void DialogueShowsOneLineAtATimeHoldsBackRepeatedBarksPausesAndStopsSilentLines()
         {
             Play.Scene("SpaceEnvironment");
             var s = Press("SelectNextWave", "Comms_HailLeave");
@@ -403,7 +403,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job12_CargoIsCountedDroppedByASurrenderingShipAndPickedUpByThePlayer()
+        public void CargoIsCountedDroppedByASurrenderingShipAndPickedUpByThePlayer()
         {
             Play.Scene("SpaceEnvironment", 9);
             var hold = Cargo(0).GetComponent<CargoInventory>();
@@ -431,7 +431,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job13_StartPausesAndResumesSelectLeavesForTheMenuAndDeathStoresTheScore()
+        public void StartPausesAndResumesSelectLeavesForTheMenuAndDeathStoresTheScore()
         {
             Play.Scene("SpaceEnvironment");
             var s = Play.Do("IncreaseThrottle 1", "wait 0.5", "IncreaseThrottle 0");
@@ -467,7 +467,7 @@ namespace StellarRaider.Tests
         }
 
         [Fact]
-        public void Job14_DesignerHelpersPickByWeightJoinTheTopLeaderRemoveNotesAndFadeCanvases()
+        public void DesignerHelpersPickByWeightJoinTheTopLeaderRemoveNotesAndFadeCanvases()
         {
             Play.Scene("SpaceEnvironment", 3);
             var items = new IWeightedElement<string>[] { new Weighted("never", 0f), new Weighted("rare", 1f), new Weighted("common", 3f) };

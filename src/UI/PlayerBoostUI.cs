@@ -13,8 +13,8 @@ namespace StellarRaider.UI {
         /// Looks up the player ship once, so a PlayerShip must already be in the scene at Awake.
         /// </summary>
         private void Awake() {
-            PlayerShip go = FindAnyObjectByType<PlayerShip>();
-            GameObject playerShipGameObject = go.gameObject;
+            PlayerShip foundPlayerShip = FindAnyObjectByType<PlayerShip>();
+            GameObject playerShipGameObject = foundPlayerShip.gameObject;
             if (playerShipGameObject == null) {
                 Debug.LogError("Player boost UI Failed to find player object.");
                 return;

@@ -20,8 +20,8 @@ namespace StellarRaider.UI {
         
 
         private void Awake() {
-            PlayerShip go = FindAnyObjectByType<PlayerShip>();
-            GameObject playerShipGameObject = go.gameObject;
+            PlayerShip foundPlayerShip = FindAnyObjectByType<PlayerShip>();
+            GameObject playerShipGameObject = foundPlayerShip.gameObject;
             if(playerShipGameObject == null) {
                 Debug.LogError("Player Engine UI Failed to find player object.");
                 return;

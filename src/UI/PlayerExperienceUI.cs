@@ -22,8 +22,8 @@ namespace StellarRaider.UI {
         float xp;
 
         private void Awake() {
-            PlayerShip go = FindAnyObjectByType<PlayerShip>();
-            GameObject playerShipGameObject = go.gameObject;
+            PlayerShip foundPlayerShip = FindAnyObjectByType<PlayerShip>();
+            GameObject playerShipGameObject = foundPlayerShip.gameObject;
             if (playerShipGameObject == null) {
                 Debug.LogError("Player Experience UI Failed to find player object.", this);
                 return;

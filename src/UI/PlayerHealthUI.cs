@@ -23,8 +23,8 @@ namespace StellarRaider.UI {
         float cachedMaxHealth = 0f;
 
         void Start() {
-            PlayerShip go = FindAnyObjectByType<PlayerShip>();
-            GameObject playerShip = go != null ? go.gameObject : null;
+            PlayerShip foundPlayerShip = FindAnyObjectByType<PlayerShip>();
+            GameObject playerShip = foundPlayerShip != null ? foundPlayerShip.gameObject : null;
             if (playerShip == null) {
                 Debug.LogError("Player Health UI Failed to find player object.");
                 return;
